@@ -127,7 +127,7 @@ public class GameManager : SingletonBehaviour<GameManager>
                 // Compares the best score with the score scaled by the planet multiplier.
                 bool hasNoRecord = SaveData.GetBestScore() > Score * CurrentPlanet.ScoreMultiplier;
 
-                if (!hasNoRecord)
+                if (hasNoRecord)
                 {
                     SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.normalScore);
                 }

@@ -99,7 +99,7 @@ public class GameOverPage : UIPage
         // Interstitial and square ads show only for players who have not bought no-ads.
         if (!SaveData.OwnsNoAds())
         {
-            AdManager.ShowTelbetorSquare();
+            AdManager.ShowKetchappSquare();
             AdManager.ShowInterstitial();
         }
 
@@ -221,6 +221,15 @@ public class GameOverPage : UIPage
 
     void OpenFacebookAndroid()
     {
+        // As on iOS: the app when its package is installed, otherwise the web page.
+        if (checkPackageAppIsPresent("com.facebook.katana"))
+        {
+            Application.OpenURL("fb://profile/100000000000001");
+        }
+        else
+        {
+            Application.OpenURL("https://www.facebook.com/100000000000001");
+        }
     }
 
     bool checkPackageAppIsPresent(string package) {
@@ -247,7 +256,7 @@ public class GameOverPage : UIPage
     /// </summary>
     public void Restart()
     {
-        TelbetorPromo.RemoveTelbetorSquare();
+        KetchappPromo.RemoveKetchappSquare();
         SceneHandler.RestartLevel();
     }
 }

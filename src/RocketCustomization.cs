@@ -41,10 +41,11 @@ public class RocketCustomization : SingletonBehaviour<RocketCustomization>
 	}
 
 	/// <summary>
-	/// Appends without clearing, so calling it twice puts every item in the pool twice.
+	/// Refills the pool with every item once.
 	/// </summary>
 	public void ReInitializeGachaList()
 	{
+		m_itemsInGacha.Clear();
 		for (int i = 0; i < Items.Length; i ++)
 		{
 			m_itemsInGacha.Add(Items[i]);

@@ -159,6 +159,9 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 
 		ExplosionFlash.Instance.Flash();
 
+		GameObject piece = Instantiate(m_rocketPiecePrefab, pos, Quaternion.identity);
+		piece.GetComponent<BlownOutRocketPiece>().Initialize();
+
 		// People are clamped to 0..100 and set as a single burst count, so the short cast cannot
 		// overflow.
 		int people = ResourceManager.CurrentPeopleInRocket;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Takes a screenshot through a dedicated camera and shares it with a text through the Android
@@ -34,6 +33,8 @@ public class SharePlatform : SingletonBehaviour<SharePlatform>
     private System.Collections.IEnumerator ScreenshotRoutine(float delayBeforeScreenshot)
     {
         yield return new WaitForSeconds(delayBeforeScreenshot);
+
+        m_screenshotReady = false;
 
         // turn on the camera
         m_screenshotCamera.gameObject.SetActive(true);
@@ -84,8 +85,7 @@ public class SharePlatform : SingletonBehaviour<SharePlatform>
         // image.
         Screenshot.Apply();
 
-        // m_screenshotReady is never reset in the code shown, so later screenshots stop waiting
-        // for the capture.
+        // Reset by each ScreenshotRoutine, so every screenshot waits for its own capture.
         m_screenshotReady = true;
     }
 

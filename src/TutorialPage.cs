@@ -1,0 +1,7 @@
+/// <summary>
+/// One tutorial's page, opened by the TutorialViewer.
+/// </summary>
+public class TutorialPage : UIPage
+{
+    public bool IsOpen { get { return m_content.activeSelf; } }
+}

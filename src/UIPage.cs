@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// A page of the menu: Open shows its content and puts it on the PopupManager's stack, Close hides
+/// it and takes it off.
+/// </summary>
+public class UIPage : MonoBehaviour
+{
+    public GameObject m_content;
+
+    public virtual void Open()
+    {
+        m_content.SetActive(true);
+
+        if (PopupManager.Instance != null)
+        {
+            PopupManager.Instance.Push(this);
+        }
+    }
+
+    public virtual void Close()
+    {
+        m_content.SetActive(false);
+
+        if (PopupManager.Instance != null)
+        {
+            PopupManager.Instance.Remove(this);
+        }
+    }
+}
