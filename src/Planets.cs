@@ -14,7 +14,7 @@ public static class Planets
         },
         new Planet
         {
-            Origin = Planet.Type.Mars, Scene = "Mars", ScoreMultiplier = 2f, ReachScore = 2400, AccessPeopleCount = Constants.MarsPeopleRequiredForAccess,
+            Origin = Planet.Type.Mars, Scene = "Mars", ScoreMultiplier = 2f, ReachScore = 4800, AccessPeopleCount = Constants.MarsPeopleRequiredForAccess,
             Colors = new Planet.PlanetColors { Base = new Color(0.86f, 0.36f, 0.2f), Shadow = new Color(0.6f, 0.2f, 0.1f) }
         },
         new Planet

@@ -19,15 +19,23 @@ public class TutorialViewer : MonoBehaviour
     /// </summary>
     public TutorialPage[] m_pages;
 
+    /// <summary>
+    /// The page opens on the next frame, over whatever the menu opens or clears as it starts.
+    /// </summary>
     public void ShowIndividualTutorial(Tutorial tutorial)
     {
-        m_pages[(int)tutorial].Open();
         SaveData.SetTutorialShown(tutorial);
+        StartCoroutine(OpenNextFrame(m_pages[(int)tutorial]));
+    }
+
+    IEnumerator OpenNextFrame(TutorialPage page)
+    {
+        yield return null;
+        page.Open();
     }
 
     public void ShowTutorials()
     {
-        StopAllCoroutines();
         StartCoroutine(ShowTutorialsSequence());
     }
 
@@ -40,6 +48,10 @@ public class TutorialViewer : MonoBehaviour
         {
             ShowIndividualTutorial((Tutorial)i);
 
+            while (!m_pages[i].IsOpen)
+            {
+                yield return null;
+            }
             while (m_pages[i].IsOpen)
             {
                 yield return null;

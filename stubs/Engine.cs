@@ -438,7 +438,7 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { if (oneShot != null) Heard(oneShot); }
 
-        void Heard(AudioClip c) { if (!mute) Player.Report("sound: " + c.name); }
+        void Heard(AudioClip c) { if (!mute && !c.m_placeholder) Player.Report("sound: " + c.name); }
     }
 
     // ---------------------------------------------------------------- particles and animation

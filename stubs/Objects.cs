@@ -12,6 +12,8 @@ namespace UnityEngine
     {
         public string name;
         internal bool m_destroyed;
+        /// <summary>A blank stand-in for missing art: silent when played.</summary>
+        internal bool m_placeholder;
 
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
@@ -129,6 +131,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return m_components.Where(c => !c.m_destroyed).OfType<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() { return m_components.Where(c => !c.m_destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {

@@ -326,7 +326,10 @@ namespace UnityEngine
                 if (t == typeof(Renderer)) t = typeof(MeshRenderer);
                 if (t == typeof(Collider)) t = typeof(BoxCollider);
                 if (typeof(Component).IsAssignableFrom(t)) return go.AddComponent(t);
-                return Activator.CreateInstance(t, true);
+                Object blank = (Object)Activator.CreateInstance(t, true);
+                blank.name = name;
+                blank.m_placeholder = true;
+                return blank;
             }
             if (t.IsClass && t.GetCustomAttribute<SerializableAttribute>() != null)
             {
