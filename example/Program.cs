@@ -72,7 +72,6 @@ public static class Program
             case "resume": Player.SetApplicationPause(false); Player.Frame(); return true;
             case "screen": Screenshot(); return true;
             case "quit": Player.QuitRequested = true; return true;
-            case "probe": Console.WriteLine("PROBE t=" + Time.time.ToString("0.00") + " state=" + GameManager.State + " scale=" + (Rocket.Instance.Engine != null ? Rocket.Instance.Engine.Scale.ToString("0.000") : "-") + " y=" + Rocket.Instance.transform.position.y.ToString("0.0") + " left=" + Rocket.Instance.Engines.Count); return true;
         }
         Console.Error.WriteLine("unknown command: " + line);
         return false;

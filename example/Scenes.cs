@@ -336,10 +336,10 @@ public static class Scenes
         fade.m_texts = new[] { ui.m_planetText };
         ui.m_dead = UI("DeadMarker", canvas, false);
         Label("DeadText", ui.m_dead.transform, "PASSENGERS LOST");
-        ui.m_colonizationAssets = new[] { UI("ColonyBanner", canvas) };
         ui.m_notColonizationAssets = new[] { Label("ColonyLockedHint", canvas, "9 STAGES OPEN MARS").gameObject };
 
         BuildMainPage(ui, canvas);
+        ui.m_colonizationAssets = new[] { ui.MainPage.m_buttonAddPeople, ui.MainPage.m_buttonMarsTutorial };
         BuildCustomizationPages(ui, canvas);
         BuildGameOverPage(ui, canvas);
         BuildDialogs(ui, canvas);

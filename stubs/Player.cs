@@ -42,6 +42,11 @@ namespace UnityEngine
         /// <summary>Forgets every object and scene, as a fresh start of the app.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in s_objects)
+            {
+                go.m_destroyed = true;
+                foreach (Component c in go.m_components) c.m_destroyed = true;
+            }
             s_objects = new List<GameObject>();
             s_builders.Clear();
             s_destroyQueue.Clear();
