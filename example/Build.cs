@@ -66,6 +66,7 @@ static class Build
         Animation a = go.AddComponent<Animation>();
         a.clips = clips;
         a.clip = clips.Length > 0 ? clips[0] : null;
+        a.playAutomatically = false;
         return a;
     }
 

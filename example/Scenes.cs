@@ -212,7 +212,7 @@ public static class Scenes
         GameObject walker = Prefab(Obj("Walker"));
         walker.tag = "People";
         walker.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
-        Animation(walker, Anim("Walk", 2f, new Vector3(3, 0, 0)));
+        Animation(walker, Anim("Walk", 2f, new Vector3(3, 0, 0))).playAutomatically = true;
 
         tower.m_bridges = new Bridge[2];
         for (int i = 0; i < 2; i++)
@@ -222,7 +222,7 @@ public static class Scenes
             bridge.m_animation = Animation(bridge.gameObject, Anim("Raise", 1f));
             bridge.m_peoplePrefab = walker;
             bridge.m_peopleSpawnerPos = Obj("Spawn", bridge.transform, Vector3.zero).transform;
-            bridge.m_measurePoint = Obj("Measure", bridge.transform, new Vector3(0, 0, 8)).transform;
+            bridge.m_measurePoint = Obj("Measure", bridge.transform, new Vector3(1.2f, 0, 0)).transform;
             tower.m_bridges[i] = bridge;
         }
 
@@ -326,6 +326,7 @@ public static class Scenes
         people.m_amountText = Label("Colonists", people.m_visuals.transform);
         people.m_addAmountText = Label("ColonistsAdded", people.m_visuals.transform);
         people.m_planets = PlanetIcons("ColonyIcon", people.m_visuals.transform);
+        Player.LeaveEmpty(people.m_planets, "m_tutorial");
         ui.PeopleDisplay = people;
 
         ui.m_enginePieceCountTexts = new[] { Label("StageCount", canvas), Label("StageCountCustomization", canvas) };
@@ -568,7 +569,7 @@ public static class Scenes
 
     static void BuildSpinner(Transform canvas)
     {
-        Spinner spinner = UI("Spinner", canvas).AddComponent<Spinner>();
+        Spinner spinner = UI("SpinnerWheel", canvas).AddComponent<Spinner>();
         spinner.m_content = UI("SpinnerContent", spinner.transform, false);
         Button("Spinner", canvas.Find("MainPage/Content/SpinnerButtonHolder"), spinner.Open, "FREE SPIN");
         spinner.m_prizes = new[] { 10, 20, 50, 100, 200, 500, 1000, 2000 }.Select(c => new Spinner.Prize { CoinPrize = c }).ToArray();

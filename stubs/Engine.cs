@@ -518,6 +518,7 @@ namespace UnityEngine
     {
         public AnimationClip clip;
         public AnimationClip[] clips = new AnimationClip[0];
+        public bool playAutomatically = true;
         [NonSerialized] List<AnimationState> m_states;
 
         List<AnimationState> States
@@ -534,6 +535,8 @@ namespace UnityEngine
         }
 
         public IEnumerator GetEnumerator() { return States.GetEnumerator(); }
+
+        void Start() { if (playAutomatically) Play(); }
 
         public bool isPlaying { get { return States.Any(s => s.m_playing); } }
 

@@ -10,7 +10,9 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        string m_name;
+
+        public virtual string name { get { return m_name; } set { m_name = value; } }
         internal bool m_destroyed;
         /// <summary>A blank stand-in for missing art: silent when played.</summary>
         internal bool m_placeholder;
@@ -93,7 +95,6 @@ namespace UnityEngine
         internal void Attach(Component c)
         {
             c.m_gameObject = this;
-            c.name = name;
             m_components.Add(c);
         }
 
@@ -146,6 +147,7 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject.transform; } }
+        public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
         public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }

@@ -60,6 +60,9 @@ namespace UnityEngine
             Input.Reset();
         }
 
+        /// <summary>A reference the scene leaves at None on purpose: it gets no placeholder.</summary>
+        public static void LeaveEmpty(Object target, string field) { Serializer.Empty.Add((target, field)); }
+
         /// <summary>Keeps the object and its children out of the running scene, as a prefab asset.</summary>
         public static void MakePrefab(GameObject go) { go.m_scene = PrefabScene; }
 
@@ -95,6 +98,7 @@ namespace UnityEngine
                 DestroyNow(go);
             }
             s_objects = s_objects.Where(g => !g.m_destroyed).ToList();
+            Serializer.Empty.Clear();
             int first = s_objects.Count;
             s_buildingScene = name;
             s_builders[name]();
@@ -275,6 +279,8 @@ namespace UnityEngine
     /// </summary>
     static class Serializer
     {
+        internal static readonly HashSet<(object, string)> Empty = new HashSet<(object, string)>();
+
         internal static IEnumerable<FieldInfo> Fields(Type type)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
@@ -301,7 +307,7 @@ namespace UnityEngine
             if (IsEngineType(target.GetType())) return;
             foreach (FieldInfo f in Fields(target.GetType()))
             {
-                if (f.GetCustomAttribute<HideInInspector>() != null) continue;
+                if (f.GetCustomAttribute<HideInInspector>() != null || Empty.Contains((target, f.Name))) continue;
                 Type t = f.FieldType;
                 object value = f.GetValue(target);
                 if (value == null)
