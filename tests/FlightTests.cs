@@ -50,6 +50,7 @@ public class FlightTests
             Assert.True(ResourceManager.CurrentPeopleInRocket > 0);
             var lines = game.Do("click StartIgnition", "wait 10");
             Assert.Contains("sound: rocketExplosionBig", lines);
+            Assert.NotNull(Object.FindObjectOfType<BlownOutRocketPiece>());
             Assert.Equal(GameManager.EndSituation.Explosion, GameManager.Instance.EndReason);
             var screen = game.Screen();
             Assert.Contains("Topic: CLASSIC KABOOM!", screen);

@@ -34,6 +34,20 @@ public class RulesTests
         }
     }
 
+    [Fact]
+    public void TheGachaPoolHoldsEachLookOnceAfterARefill()
+    {
+        using (GameRun game = new GameRun())
+        {
+            RocketCustomization customization = RocketCustomization.Instance;
+            customization.ReInitializeGachaList();
+            customization.ReInitializeGachaList();
+            var drawn = customization.Items.Select(i => customization.GetItemForGacha()).ToList();
+            Assert.Equal(customization.Items.OrderBy(i => i.Name), drawn.OrderBy(i => i.Name));
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => customization.GetItemForGacha());
+        }
+    }
+
     [Theory]
     [InlineData("Earth", 5, 100)]
     [InlineData("Mars", 5, 20000)]

@@ -1,5 +1,5 @@
 // Stand-in for the engine's Social API (UnityEngine.Social) over a sign-in service that is not
-// rebuilt: the player is signed out unless a test signs in, and reports fail while signed out.
+// rebuilt: it refuses sign-in unless a test lets it accept, and reports fail while signed out.
 using System;
 
 namespace UnityEngine.SocialPlatforms
@@ -19,30 +19,33 @@ namespace UnityEngine
     {
         class LocalUser : ILocalUser
         {
-            public bool authenticated { get { return SignedIn; } }
+            public bool authenticated { get { return s_signedIn; } }
 
             public void Authenticate(Action<bool> callback)
             {
-                Player.Report("sign-in: " + (SignedIn ? "signed in" : "failed"));
-                callback(SignedIn);
+                s_signedIn = SignInAccepted;
+                Player.Report("sign-in: " + (s_signedIn ? "signed in" : "failed"));
+                callback(s_signedIn);
             }
         }
 
-        /// <summary>Only a test's own call signs the player in.</summary>
-        public static bool SignedIn;
+        static bool s_signedIn;
+
+        /// <summary>Set by a test only: the service accepts the next sign-in.</summary>
+        public static bool SignInAccepted;
 
         public static ILocalUser localUser { get; } = new LocalUser();
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (SignedIn) Player.Report("score reported: " + score + " to " + board);
-            callback(SignedIn);
+            if (s_signedIn) Player.Report("score reported: " + score + " to " + board);
+            callback(s_signedIn);
         }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            if (SignedIn) Player.Report("achievement reported: " + achievementID);
-            callback(SignedIn);
+            if (s_signedIn) Player.Report("achievement reported: " + achievementID);
+            callback(s_signedIn);
         }
     }
 }
