@@ -48,9 +48,10 @@ public class FlightTests
         {
             game.Do("hold AddPeople 0.1");
             Assert.True(ResourceManager.CurrentPeopleInRocket > 0);
-            var lines = game.Do("click StartIgnition", "wait 10");
+            var lines = game.Do("click StartIgnition", "wait 5.4");
             Assert.Contains("sound: rocketExplosionBig", lines);
             Assert.NotNull(Object.FindObjectOfType<BlownOutRocketPiece>());
+            game.Do("wait 4");
             Assert.Equal(GameManager.EndSituation.Explosion, GameManager.Instance.EndReason);
             var screen = game.Screen();
             Assert.Contains("Topic: CLASSIC KABOOM!", screen);
