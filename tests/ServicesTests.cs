@@ -45,13 +45,15 @@ public class ServicesTests
     }
 
     [Theory]
-    [InlineData(RuntimePlatform.IPhonePlayer, "", 2)]
-    [InlineData(RuntimePlatform.Android, "", 0)]
-    [InlineData(RuntimePlatform.IPhonePlayer, "NoAds 1", 0)]
-    public void AdsShowAroundTheFlightUnlessNoAdsIsOwned(RuntimePlatform platform, string prefs, int squares)
+    [InlineData(RuntimePlatform.IPhonePlayer, "", 1080, 2)]
+    [InlineData(RuntimePlatform.IPhonePlayer, "", 640, 0)]
+    [InlineData(RuntimePlatform.Android, "", 1080, 0)]
+    [InlineData(RuntimePlatform.IPhonePlayer, "NoAds 1", 1080, 0)]
+    public void AdsShowAroundTheFlightUnlessNoAdsIsOwned(RuntimePlatform platform, string prefs, int width, int squares)
     {
         using (GameRun game = new GameRun(prefs, platform))
         {
+            UnityEngine.Screen.width = width;
             var lines = game.Do();
             for (int i = 0; i < 4; i++)
             {
@@ -131,7 +133,6 @@ public class ServicesTests
         using (GameRun game = new GameRun("AudioEnabled 0"))
         {
             Assert.DoesNotContain(game.Do("click StartIgnition", "wait 3"), l => l.StartsWith("sound: "));
-            game.Do("click Pause", "click Settings");
         }
         using (GameRun game = new GameRun("AudioEnabled 0"))
         {
