@@ -73,7 +73,6 @@ namespace UnityEngine
             s_mouseDown = s_mouseUp = false;
         }
 
-        public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && s_mouse; }

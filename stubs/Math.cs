@@ -63,7 +63,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return a + (b - a) * t;
         }
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
         public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
         public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ", " + z.ToString("0.00") + ")"; }
@@ -282,7 +281,6 @@ namespace UnityEngine
         /// <summary>Between min included and max excluded; min when they are equal.</summary>
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
 
-        public static float value { get { return (float)s_random.NextDouble(); } }
     }
 
     [Serializable]

@@ -213,17 +213,6 @@ namespace UnityEngine
             foreach (Coroutine c in m_coroutines) c.m_done = true;
             m_coroutines.Clear();
         }
-
-        public void Invoke(string method, float time)
-        {
-            StartCoroutine(InvokeLater(method, time));
-        }
-
-        IEnumerator InvokeLater(string method, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Player.Send(this, method);
-        }
     }
 
     public class YieldInstruction { }
@@ -403,8 +392,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
@@ -424,7 +411,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100, 30);
 
         public Vector2 anchoredPosition

@@ -32,7 +32,7 @@ public class FlightTests
             var lines = game.Do("tap");
             Assert.Contains("sound: perfectHit", lines);
             Assert.Contains("Rating: PERFECT", game.Screen());
-            Assert.True(Rocket.Instance.FlameEffectVariables().ParticlePerfect3.isPlaying);
+            Assert.True(RocketEffects.Instance.FlameEffectVariables.ParticlePerfect3.isPlaying);
             Assert.NotSame(first, Rocket.Instance.Engine);
             game.Do("wait 0.9");
             Assert.Equal(1f, Rocket.Instance.Engine.Scale);
@@ -70,7 +70,7 @@ public class FlightTests
         {
             var lines = game.Do("click StartIgnition", "wait 5.24", "tap", "wait 2.94", "tap");
             float peak = 0;
-            while (GameManager.Instance.GameOverPage().m_content.activeSelf == false)
+            while (!IngameUIManager.Instance.GameOverPage.m_content.activeSelf)
             {
                 peak = Mathf.Max(peak, Rocket.Instance.transform.position.y);
                 lines.AddRange(game.Do("wait 0.02"));
@@ -165,8 +165,3 @@ public class FlightTests
     }
 }
 
-static class RocketTestExtensions
-{
-    public static FlameEffectVariables FlameEffectVariables(this Rocket rocket) { return RocketEffects.Instance.FlameEffectVariables; }
-    public static GameOverPage GameOverPage(this GameManager manager) { return IngameUIManager.Instance.GameOverPage; }
-}

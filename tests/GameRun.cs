@@ -44,8 +44,6 @@ public sealed class GameRun : IDisposable
     /// <summary>The active texts, as the screen command prints them.</summary>
     public List<string> Screen() { return Do("screen"); }
 
-    public bool Shows(string text) { return Screen().Any(l => l.Contains(text)); }
-
     /// <summary>A well-flown rocket: every stage tapped in its perfect window.</summary>
     public List<string> Fly(int stages, float after = 40)
     {
