@@ -12,11 +12,11 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Escape, Space, Return, Backspace }
-    public enum RuntimePlatform { WindowsEditor, OSXEditor, LinuxEditor, WindowsPlayer, Android, IPhonePlayer }
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum TextureFormat { RGB24, RGBA32, ARGB32 }
+    public enum KeyCode { D, M, R, T, Escape }
+    public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer }
+    public enum ForceMode { Force, Acceleration, Impulse }
+    public enum RigidbodyInterpolation { Interpolate }
+    public enum TextureFormat { RGB24 }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
@@ -26,14 +26,14 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time, deltaTime, unscaledDeltaTime;
+        public static float time, deltaTime;
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount;
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = 0;
+            time = deltaTime = 0;
             timeScale = 1f;
             frameCount = 0;
         }
@@ -146,7 +146,6 @@ namespace UnityEngine
         static string Get(string key) { string v; return Values.TryGetValue(key, out v) ? v : null; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
@@ -165,7 +164,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { if (Player.Verbose) Console.Error.WriteLine("log: " + message); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message)
         {
             Player.ErrorCount++;
@@ -194,16 +192,14 @@ namespace UnityEngine
         {
             if (mode == ForceMode.Force) m_force += force / mass;
             else if (mode == ForceMode.Acceleration) m_force += force;
-            else if (mode == ForceMode.Impulse) velocity += force / mass;
-            else velocity += force;
+            else velocity += force / mass;
         }
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
             if (mode == ForceMode.Force) m_torque += torque / mass;
             else if (mode == ForceMode.Acceleration) m_torque += torque;
-            else if (mode == ForceMode.Impulse) angularVelocity += torque / mass;
-            else angularVelocity += torque;
+            else angularVelocity += torque / mass;
         }
 
         internal void Step(float dt)
@@ -228,7 +224,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-        public bool enabled = true;
         public virtual Bounds bounds { get { return Renderer.BoxBounds(transform, Vector3.zero, Vector3.one); } }
     }
 
@@ -248,7 +243,7 @@ namespace UnityEngine
         internal static void Step(float dt, List<GameObject> active)
         {
             foreach (Rigidbody rb in active.SelectMany(g => g.m_components).OfType<Rigidbody>().ToList()) rb.Step(dt);
-            List<Collider> colliders = active.SelectMany(g => g.m_components).OfType<Collider>().Where(c => c.enabled).ToList();
+            List<Collider> colliders = active.SelectMany(g => g.m_components).OfType<Collider>().ToList();
             HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
             foreach (Collider trigger in colliders.Where(c => c.isTrigger))
             {
@@ -278,7 +273,6 @@ namespace UnityEngine
 
     public abstract class Renderer : Component
     {
-        public bool enabled = true;
         public Material[] sharedMaterials = { new Material() };
         [NonSerialized] bool m_instanced;
 
@@ -296,7 +290,6 @@ namespace UnityEngine
 
         public Material sharedMaterial
         {
-            get { return sharedMaterials[0]; }
             set { sharedMaterials = new[] { value }; m_instanced = false; }
         }
 
@@ -327,7 +320,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class TrailRenderer : Renderer
@@ -423,17 +415,10 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
         public bool loop, mute;
-        [NonSerialized] bool m_playing;
 
-        public bool isPlaying { get { return m_playing; } }
+        public void Play() { if (clip != null) Heard(clip); }
 
-        public void Play()
-        {
-            m_playing = true;
-            if (clip != null) Heard(clip);
-        }
-
-        public void Stop() { m_playing = false; }
+        public void Stop() { }
 
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { if (oneShot != null) Heard(oneShot); }
 
@@ -470,7 +455,6 @@ namespace UnityEngine
             internal MainModule(ParticleSystem system) { m_system = system; }
             public MinMaxCurve startSize
             {
-                get { return m_system.startSize; }
                 set { m_system.startSize = value.constant; }
             }
         }
@@ -484,7 +468,6 @@ namespace UnityEngine
 
         public struct Burst
         {
-            public float time;
             public short minCount, maxCount;
         }
 

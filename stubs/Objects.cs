@@ -39,10 +39,6 @@ namespace UnityEngine
         {
             return (T)Cloner.Clone(original, null, position, rotation);
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, position, rotation);
-        }
 
         public static void Destroy(Object obj) { if (obj) Player.QueueDestroy(obj); }
         public static void DontDestroyOnLoad(Object obj)
@@ -65,9 +61,6 @@ namespace UnityEngine
         bool m_active = true;
 
         public string tag = "Untagged";
-        public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -148,7 +141,7 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject.transform; } }
         public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
-        public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+        public string tag { get { return m_gameObject.tag; } }
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
@@ -167,7 +160,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         bool m_enabled = true;
-        internal bool m_awoken, m_started, m_onEnableCalled;
+        internal bool m_awoken, m_started;
         internal List<Coroutine> m_coroutines = new List<Coroutine>();
 
         public bool enabled
@@ -193,7 +186,7 @@ namespace UnityEngine
             Coroutine c = new Coroutine(this, routine);
             if (!gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("no coroutine on '" + name + "': the object is switched off");
                 return c;
             }
             m_coroutines.Add(c);
@@ -295,7 +288,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_parent;
         internal List<Transform> m_children = new List<Transform>();
@@ -360,8 +353,6 @@ namespace UnityEngine
 
         public Transform FindChild(string path) { return Find(path); }
 
-        public IEnumerator GetEnumerator() { return m_children.ToList().GetEnumerator(); }
-
         public Vector3 lossyScale
         {
             get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); }
@@ -415,7 +406,6 @@ namespace UnityEngine
 
         public Vector2 anchoredPosition
         {
-            get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 

@@ -90,7 +90,7 @@ namespace UnityEngine
         {
             if (!s_builders.ContainsKey(name))
             {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+                Debug.LogError("no scene named '" + name + "' is registered with the host");
                 return;
             }
             foreach (GameObject go in s_objects.Where(g => !g.m_destroyed && g.transform.parent == null && SceneOf(g) != PersistentScene).ToList())
@@ -173,7 +173,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             float dt = FrameTime * Time.timeScale;
-            Time.unscaledDeltaTime = FrameTime;
             Time.time += dt;
             Time.deltaTime = dt;
 
@@ -395,7 +394,6 @@ namespace UnityEngine
             GameObject go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
             go.SetActiveRaw(src.activeSelf);
             go.tag = src.tag;
-            go.layer = src.layer;
             map[src] = go;
             map[src.transform] = go.transform;
             Transform t = go.transform;

@@ -18,7 +18,6 @@ namespace UnityEngine.Events
 
         public void AddPersistentListener(UnityAction call) { m_persistent.Add(call); }
         public void AddListener(UnityAction call) { m_runtime.Add(call); }
-        public void RemoveListener(UnityAction call) { m_runtime.Remove(call); }
 
         public void Invoke()
         {

@@ -1,5 +1,5 @@
-// Stand-in for the promo square SDK, which is not rebuilt: the host reports the square shown and
-// removed.
+// Stand-in for the promo square SDK, which is not rebuilt (the host reports the square shown and
+// removed), and for the outside PlayerPrefsX helper.
 public static class KetchappPromo
 {
     public static void ShowKetchappSquare(float x, float y) { UnityEngine.Player.Report("promo square shown at " + x + "," + y); }
