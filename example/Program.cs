@@ -104,20 +104,35 @@ public static class Program
         Input.SetMouse(true, new Vector3(Screen.width / 2, Screen.height / 2, 0));
         if (target != null)
         {
-            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(EventSystem.current));
+            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) Handle(() => h.OnPointerDown(new PointerEventData(EventSystem.current)));
         }
         Player.Frame();
         Player.RunSeconds(seconds);
         Input.SetMouse(false, Input.mousePosition);
         if (target != null)
         {
-            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData(EventSystem.current));
+            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) Handle(() => h.OnPointerUp(new PointerEventData(EventSystem.current)));
             Button button = target.GetComponent<Button>();
-            if (button != null && button.interactable && target.activeInHierarchy) button.onClick.Invoke();
+            if (button != null && button.interactable && target.activeInHierarchy) Handle(button.onClick.Invoke);
         }
         Player.Frame();
         EventSystem.PointerOverUI = false;
         return true;
+    }
+
+    /// <summary>
+    /// Calls a handler as the event system does: what it throws is logged and the game goes on.
+    /// </summary>
+    static void Handle(Action call)
+    {
+        try
+        {
+            call();
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
     }
 
     static void Swipe(string direction)

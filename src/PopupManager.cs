@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Keeps the open pages, the latest on top.
+/// Keeps the open popups, the latest on top.
 /// </summary>
 public class PopupManager : SingletonBehaviour<PopupManager>
 {
@@ -19,7 +19,7 @@ public class PopupManager : SingletonBehaviour<PopupManager>
     }
 
     /// <summary>
-    /// Closes every open page, the top one first.
+    /// Closes every open popup, the top one first.
     /// </summary>
     public void ClearPopupStack()
     {

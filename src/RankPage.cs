@@ -8,6 +8,8 @@ public class RankPage : UIPage
 	public GameObject m_rankItemUIPrefab;
 	public Transform m_listContent;
 
+	protected override bool IsPopup { get { return true; } }
+
 	private void Start()
 	{
 		int people = 0;

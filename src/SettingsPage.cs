@@ -8,6 +8,8 @@ public class SettingsPage : UIPage
     public GameObject m_soundOn;
     public GameObject m_soundOff;
 
+    protected override bool IsPopup { get { return true; } }
+
     public override void Open()
     {
         base.Open();

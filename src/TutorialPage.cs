@@ -4,4 +4,6 @@
 public class TutorialPage : UIPage
 {
     public bool IsOpen { get { return m_content.activeSelf; } }
+
+    protected override bool IsPopup { get { return true; } }
 }

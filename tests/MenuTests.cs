@@ -201,6 +201,18 @@ public class MenuTests
     }
 
     [Fact]
+    public void AResumeClosesThePopupsAndKeepsTheMenu()
+    {
+        using (GameRun game = new GameRun("Launched 1\nNewRankWaiting 1\nPeopleOnMars 60"))
+        {
+            Assert.True(IngameUIManager.Instance.RankUpPage.m_content.activeSelf);
+            game.Do("click CloseRankUp", "click Customization", "click CloseCustomization", "click Settings", "pause", "resume");
+            Assert.True(IngameUIManager.Instance.MainPage.m_content.activeSelf);
+            Assert.False(IngameUIManager.Instance.SettingsPage.m_content.activeSelf);
+        }
+    }
+
+    [Fact]
     public void AFreeSpinPaysPrizeTimesMultiplierAndRestartsTheTimer()
     {
         using (GameRun game = new GameRun("SpinnerTimeLeft 0"))

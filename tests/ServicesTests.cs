@@ -196,6 +196,19 @@ public class ServicesTests
     }
 
     [Fact]
+    public void AButtonWhoseHandlerThrowsIsLoggedAndTheGameGoesOn()
+    {
+        using (GameRun game = new GameRun("", RuntimePlatform.IPhonePlayer))
+        {
+            Crash(game);
+            game.Do("click Facebook");
+            Assert.Equal(1, Player.ErrorCount);
+            Player.ErrorCount = 0;
+            Assert.Contains("scene loaded: Earth", game.Do("click Restart"));
+        }
+    }
+
+    [Fact]
     public void EditorShortcutsWorkOnlyInTheWindowsEditor()
     {
         using (GameRun game = new GameRun("Coins 5", RuntimePlatform.WindowsEditor))
