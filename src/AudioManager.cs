@@ -32,7 +32,7 @@ public class AudioManager : SingletonBehaviour<AudioManager>
       
     /// <summary>
     /// Only the AudioSources found at call time are changed. Sources created later, such as the
-    /// looping ones from PlaySFX, keep their own mute state.
+    /// looping ones from PlaySFX, take the saved setting when they are created.
     /// </summary>
     public static void SetAudioState(bool enabled, bool save = true)
     {
@@ -75,6 +75,7 @@ public class AudioManager : SingletonBehaviour<AudioManager>
             a.volume = volume;
             a.pitch = pitch;
             a.loop = true;
+            a.mute = !SaveData.AudioEnabled();
             a.Play();
         }
     }

@@ -82,7 +82,8 @@ public class ButtonAddPiece : MonoBehaviour
 
             IngameUIManager.Instance.UpdateEnginePieceTexts();
 
-            m_tutorial.SetActive(false);
+            if (m_tutorial != null)
+                m_tutorial.SetActive(false);
         }
     }
 }

@@ -200,7 +200,7 @@ public class CameraFollow : SingletonBehaviour<CameraFollow>
         float damp = 1;
         while (timer < time)
         {
-            timer += Time.deltaTime / time;
+            timer += Time.deltaTime;
             damp *= damper;
 
             float x = UnityEngine.Random.Range(-power, power) * damp;

@@ -54,14 +54,14 @@ public class CoinDisplay : MonoBehaviour
             m_addAmountText.gameObject.SetActive(false);
         }
 
-        float newCount = SaveData.GetCoinAmount();
+        int newCount = SaveData.GetCoinAmount();
         m_countRoutine = StartCoroutine(CountSequence(oldCount, newCount, add));
         // Stored at once, so a change that interrupts the count starts from the new total, not the
         // value on screen.
         oldCount = newCount;
     }
 
-    private IEnumerator CountSequence(float start, float end, int add)
+    private IEnumerator CountSequence(float start, int end, int add)
     {
         // Wait for dust effect
         if (add > 0)

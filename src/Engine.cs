@@ -24,6 +24,7 @@ public class Engine : MonoBehaviour
     public float ThrusterScale = 1;
 
     bool m_used;
+    bool m_exploded;
 
     Coroutine m_scaleRoutine;
 
@@ -121,7 +122,7 @@ public class Engine : MonoBehaviour
             {
                 renderer = m_panelPieces[i].GetComponent<Renderer>();
                 Material[] materials = renderer.materials;
-                materials[3] = item.Material;
+                materials[3] = new Material(item.Material);
                 materials[3].color = eColor;
                 renderer.materials = materials;
             }
@@ -169,12 +170,12 @@ public class Engine : MonoBehaviour
         float timer = 0;
         while (timer < 1)
         {
+            timer += Time.deltaTime / fadeTime;
             foreach (AnimationState item in m_animator)
             {
                 item.speed = Mathf.Lerp(0, 0.5f, timer);
             }
 
-            timer += Time.deltaTime / fadeTime;
             yield return null;
         }
     }
@@ -193,6 +194,8 @@ public class Engine : MonoBehaviour
 
     public void Explode()
     {
+        // From here ExplodeSequence handles the fall, so Update must not explode it a second time.
+        m_exploded = true;
         SingletonBehaviour<RocketEffects>.Instance.GenerateEngineExplosion(transform.position);
 
         transform.parent = null;
@@ -305,7 +308,7 @@ public class Engine : MonoBehaviour
     void Update()
     {
         // If fall
-        if (transform.position.y < -0.1f)
+        if (!m_exploded && transform.position.y < -0.1f)
         {
             SingletonBehaviour<RocketEffects>.Instance.GenerateGenericExplosion(transform.position);
 

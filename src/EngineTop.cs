@@ -131,11 +131,11 @@ public class EngineTop : MonoBehaviour
         float fadeTime = 3;
         while (timer < 1)
         {
+            timer += Time.deltaTime / fadeTime;
             foreach (AnimationState state in m_animator)
             {
                 state.speed = Mathf.Lerp(0, 1, timer);
             }
-            timer += Time.deltaTime / fadeTime;
             yield return null;
         }
     }

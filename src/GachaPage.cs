@@ -26,6 +26,8 @@ public class GachaPage : MonoBehaviour
 
     public ScrollingLoopingText m_loopingText;
 
+    private Coroutine           m_openRoutine;
+
     public void Open()
     {
         m_content.SetActive(true);
@@ -34,7 +36,7 @@ public class GachaPage : MonoBehaviour
         m_loopingText.Initialize();
         
         m_animator.Play(m_animClipAppear.name);
-        StartCoroutine(OpenSequence());
+        m_openRoutine = StartCoroutine(OpenSequence());
 
         m_closeButton.SetActive(true);
 
@@ -56,7 +58,10 @@ public class GachaPage : MonoBehaviour
 
     public void Close()
     {
-        // The camera comes back before the disappear animation so it is visible while closing.
+        // The camera comes back before the disappear animation so it is visible while closing; an
+        // open sequence still waiting must not turn it off again.
+        if (m_openRoutine != null)
+            StopCoroutine(m_openRoutine);
         m_camera.SetActive(true);
         m_animator.Play(m_animClipDisappear.name);
 

@@ -190,7 +190,7 @@ public class GameManager : SingletonBehaviour<GameManager>
                 // From another planet Mars is open; from Earth it needs at least 9 engines.
                 return CurrentPlanet.Origin != Planet.Type.Earth ? true : SaveData.GetEngineCount() >= 9;
             case Planet.Type.Europa:
-                return IsPlanetAccessible(Planet.Type.Mars);
+                return IsPlanetAccessible(Planet.Type.Europa);
         }
         return true;
     }

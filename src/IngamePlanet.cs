@@ -75,7 +75,7 @@ public class IngamePlanet : SingletonBehaviour<IngamePlanet>
         else // rank is greater than their first rank
         {
             // instantiate based on current rank
-            for (int i = Ranks.GetCurrentRank().PeopleOnPlanet - 1; i > 0; i--)
+            for (int i = Ranks.GetCurrentRank().PeopleOnPlanet - 1; i >= 0; i--)
             {
                 InstantiatePerson();
             }

@@ -109,14 +109,14 @@ public class Parachute : MonoBehaviour
             {
                 SingletonBehaviour<GameManager>.Instance.SetEndReason(GameManager.EndSituation.LandedOnPlanet);
                 Land();
+                return;
             }
         }
-        // Also runs after a planet landing in the same frame, since Land does not return early; it
-        // then sets LandedOnEarth too.
+        // Set before Land, which reads it to choose the buttons.
         if (transform.position.y < 3)
         {
-            Land();
             SingletonBehaviour<IngamePlanet>.Instance.LandedOnEarth = true;
+            Land();
         }
     }
 

@@ -23,9 +23,12 @@ public class ScrollingLoopingText : MonoBehaviour
         if (m_childText)
 			m_childText.gameObject.SetActive (false);
 		
-		// destroy old clone
+		// destroy old clone, taken off its child first so a new copy of that child leaves it out
 		if(m_clone)
+		{
+			m_clone.transform.SetParent(null);
 			Destroy (m_clone.gameObject);
+		}
 		
 		// get a random child
 		int index = Random.Range (0, transform.childCount);
@@ -66,7 +69,7 @@ public class ScrollingLoopingText : MonoBehaviour
     IEnumerator Scroll()
     {
         float height = m_text.rect.height;
-        Vector3 startPos = m_text.position;
+        Vector3 startPos = m_text.anchoredPosition;
         float scrollPos = 0;
 
         while (true)

@@ -87,7 +87,7 @@ public class SpinnerRing : MonoBehaviour
         {
             // Acceleration mode ignores mass; the torque is reapplied every frame until Stop ends
             // the coroutine.
-            m_rb.AddTorque(Vector3.forward * m_idleForce * Time.fixedDeltaTime, ForceMode.Acceleration);
+            m_rb.AddTorque(Vector3.forward * m_idleForce * Time.deltaTime, ForceMode.Acceleration);
             yield return null;
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -26,9 +27,9 @@ public class TimeManager : SingletonBehaviour<TimeManager>
 
     public void SaveCurrentTimeStamp()
     {
-        // Stored with the current culture's format; Convert.ToDateTime parses it back using that
-        // culture.
-        PlayerPrefs.SetString("SuspendTimeStamp", DateTime.UtcNow.ToString());
+        // Stored in the invariant culture's format, so a change of device language or region
+        // between suspend and resume does not change how ConvertStringToDateTime reads it back.
+        PlayerPrefs.SetString("SuspendTimeStamp", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
     }
 
     private int SecondsBetweenDateTimes(DateTime dt1, DateTime dt2)
@@ -39,7 +40,7 @@ public class TimeManager : SingletonBehaviour<TimeManager>
 
     private DateTime ConvertStringToDateTime(string str)
     {
-        return Convert.ToDateTime(str);
+        return Convert.ToDateTime(str, CultureInfo.InvariantCulture);
     }
 
     public void OnApplicationPause(bool paused)

@@ -406,6 +406,7 @@ namespace UnityEngine
 
         public Vector2 anchoredPosition
         {
+            get { return localPosition; }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 

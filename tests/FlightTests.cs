@@ -108,6 +108,7 @@ public class FlightTests
             var lines = game.Do("wait 60");
             Assert.Contains("sound: parachuteOpen", lines);
             Assert.True(IngamePlanet.Instance.LandedOnEarth);
+            Assert.False(IngameUIManager.Instance.MainPage.m_buttonPlanets.activeSelf);
             Assert.Equal(passengers, Object.FindObjectsOfType<PeopleOnPlanet>().Length);
             Assert.Equal("0", SaveData.GetPeopleAmountOnMars().ToString());
         }

@@ -105,7 +105,16 @@ public class MenuTests
     {
         using (GameRun game = new GameRun("Coins 600"))
         {
-            game.Do("click Customization", "click Gacha", "wait 0.5");
+            game.Do("click Customization");
+            for (int i = 0; i < 3; i++)
+            {
+                // Closed while it still appears: the camera stays on once closed.
+                game.Do("click Gacha", "click CloseGacha", "wait 1");
+                Assert.True(IngameUIManager.Instance.GachaPage.m_camera.activeSelf);
+            }
+            game.Do("click Gacha", "wait 0.5");
+            // One text scrolls with one copy of it, however often the page was opened.
+            Assert.Equal(2, game.Screen().Count(l => l.StartsWith("GachaLine")));
             var lines = game.Do("click BuyGacha");
             Assert.Equal(100, SaveData.GetCoinAmount());
             CustomizationItem prize = RocketCustomization.Instance.Items.Skip(1).Single(SaveData.OwnsCustomizationItem);

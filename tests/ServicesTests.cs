@@ -130,9 +130,10 @@ public class ServicesTests
             Assert.Equal("0", game.Pref("AudioEnabled"));
             Assert.DoesNotContain(game.Do("click CloseSettings", "click StartIgnition", "wait 3"), l => l.StartsWith("sound: "));
         }
-        using (GameRun game = new GameRun("AudioEnabled 0"))
+        using (GameRun game = new GameRun("AudioEnabled 0\nEngineCount 9"))
         {
-            Assert.DoesNotContain(game.Do("click StartIgnition", "wait 3"), l => l.StartsWith("sound: "));
+            // Nine perfect stages reach Mars, whose music loops on a source of its own.
+            Assert.DoesNotContain(game.Fly(9, 30), l => l.StartsWith("sound: "));
         }
         using (GameRun game = new GameRun("AudioEnabled 0"))
         {
