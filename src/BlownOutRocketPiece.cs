@@ -10,7 +10,7 @@ public class BlownOutRocketPiece : MonoBehaviour
     {
         RB = GetComponent<Rigidbody>();
 
-        transform.rotation = Quaternion.LookRotation(SingletonBehaviour<Rocket>.Instance.transform.forward, Vector3.up);
+        transform.rotation = Quaternion.LookRotation(Rocket.Instance.transform.forward, Vector3.up);
 
         float randForceYUp = UnityEngine.Random.Range(-5f, 5f);
         float randForceForward = UnityEngine.Random.Range(30f, 80f);
@@ -29,7 +29,7 @@ public class BlownOutRocketPiece : MonoBehaviour
     {
         if (transform.position.y < -0.1f)
         {
-            SingletonBehaviour<RocketEffects>.Instance.GenerateGenericExplosion(transform.position);
+            RocketEffects.Instance.GenerateGenericExplosion(transform.position);
             m_trailParent.parent = null;
             Destroy(gameObject);
         }

@@ -60,14 +60,14 @@ public class CameraFollow : SingletonBehaviour<CameraFollow>
         /******************** Ignition ********************/
         if (GameManager.State == GameState.Ignition)
         {
-            Vector3 rocketPos = SingletonBehaviour<Rocket>.Instance.GetMiddlePosition();
+            Vector3 rocketPos = Rocket.Instance.GetMiddlePosition();
 
             m_lookAtTarget = rocketPos;
             m_lookAtTarget.y += m_adjustments.LookYOffset;
 
             m_moveTarget = rocketPos;
             m_moveTarget.y += m_adjustments.MoveYOffset;
-            m_moveTarget.z = m_adjustments.MoveZOffset - SingletonBehaviour<Rocket>.Instance.Engines.Count * m_adjustments.MoveZMultiplier;
+            m_moveTarget.z = m_adjustments.MoveZOffset - Rocket.Instance.Engines.Count * m_adjustments.MoveZMultiplier;
         }
 
         /******************** Flight ********************/
@@ -78,14 +78,14 @@ public class CameraFollow : SingletonBehaviour<CameraFollow>
                 m_launched = true;
             }
 
-            Vector3 rocketPos = SingletonBehaviour<Rocket>.Instance.GetMiddlePosition();
+            Vector3 rocketPos = Rocket.Instance.GetMiddlePosition();
 
             m_lookAtTarget = rocketPos;
             m_lookAtTarget.y += m_adjustmentsFlying.LookYOffset;
 
             m_moveTarget = rocketPos;
             m_moveTarget.y += m_adjustmentsFlying.MoveYOffset;
-            m_moveTarget.z = m_adjustmentsFlying.MoveZOffset - SingletonBehaviour<Rocket>.Instance.Engines.Count * m_adjustmentsFlying.MoveZMultiplier;
+            m_moveTarget.z = m_adjustmentsFlying.MoveZOffset - Rocket.Instance.Engines.Count * m_adjustmentsFlying.MoveZMultiplier;
 
             m_moveTarget.z = Mathf.Clamp(m_moveTarget.z, float.NegativeInfinity, -10);
         }
@@ -106,13 +106,13 @@ public class CameraFollow : SingletonBehaviour<CameraFollow>
     IEnumerator MoveToMars()
     {
         m_goingToMars = true;
-        SingletonBehaviour<RocketEffects>.Instance.StartTrailReverseScale();
+        RocketEffects.Instance.StartTrailReverseScale();
 
         Vector3 startPos = transform.position;
-        Vector3 endPos = SingletonBehaviour<IngamePlanet>.Instance.CameraNode.position;
+        Vector3 endPos = IngamePlanet.Instance.CameraNode.position;
 
         Quaternion startRot = transform.rotation;
-        Quaternion endRot = SingletonBehaviour<IngamePlanet>.Instance.CameraNode.rotation;
+        Quaternion endRot = IngamePlanet.Instance.CameraNode.rotation;
 
         float time = 0;
         float moveTime = 4.0f;
@@ -138,29 +138,29 @@ public class CameraFollow : SingletonBehaviour<CameraFollow>
         if (!m_ended)
         {
             // Set rotation and zoom
-            m_lookAtTarget.x = Mathf.Clamp((SingletonBehaviour<GameManager>.Instance.Score * 0.22f) / 3f, 0, 65);
-            m_lookAtTarget.y = (SingletonBehaviour<GameManager>.Instance.Score / 3f * 0.8f) + 5;
+            m_lookAtTarget.x = Mathf.Clamp((GameManager.Instance.Score * 0.22f) / 3f, 0, 65);
+            m_lookAtTarget.y = (GameManager.Instance.Score / 3f * 0.8f) + 5;
             m_lookAtTarget.z = 7;
 
-            m_moveTarget.y = (SingletonBehaviour<GameManager>.Instance.Score * 0.3f) / 3f;
+            m_moveTarget.y = (GameManager.Instance.Score * 0.3f) / 3f;
             m_moveTarget.y = Mathf.Clamp(m_moveTarget.y, 3, float.PositiveInfinity);
-            m_moveTarget.z = -(SingletonBehaviour<GameManager>.Instance.Score * 3f / 3) - 20;
+            m_moveTarget.z = -(GameManager.Instance.Score * 3f / 3) - 20;
             m_moveTarget.z = Mathf.Clamp(m_moveTarget.z, float.NegativeInfinity, 65);
 
             m_ended = true;
         }
 
-        if (SingletonBehaviour<Rocket>.Instance.HasReachedMarsParachutePosition && !m_goingToMars)
+        if (Rocket.Instance.HasReachedMarsParachutePosition && !m_goingToMars)
         {
             StartCoroutine(MoveToMars());
         }
 
-        if (SingletonBehaviour<Rocket>.Instance.HasParachuteOpened && !m_parachuted)
+        if (Rocket.Instance.HasParachuteOpened && !m_parachuted)
         {
-            m_lookAtTarget = SingletonBehaviour<Rocket>.Instance.transform.position;
+            m_lookAtTarget = Rocket.Instance.transform.position;
             m_lookAtTarget.y = 32;
 
-            m_moveTarget.x = SingletonBehaviour<Rocket>.Instance.transform.position.x;
+            m_moveTarget.x = Rocket.Instance.transform.position.x;
             m_moveTarget.y = 40;
             m_moveTarget.z = -150;
 

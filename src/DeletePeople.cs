@@ -8,7 +8,7 @@ public class DeletePeople : MonoBehaviour
         {
             if (GameManager.State == GameState.Ignition)
             {
-                SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.peopleGoRocket);
+                AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.peopleGoRocket);
             }
 
             Destroy(col.gameObject);

@@ -140,18 +140,18 @@ public class Engine : MonoBehaviour
 
         yield return new WaitForSeconds(pauseTime);
 
-        SingletonBehaviour<RocketEffects>.Instance.StartBasicFlameScale(m_scaleTime);
+        RocketEffects.Instance.StartBasicFlameScale(m_scaleTime);
 
         float time = 0;
 
         while (time < 1)
         {
             Vector3 scale = m_scaleable.localScale;
-            Scale = 1 - SingletonBehaviour<Rocket>.Instance.ScaleCurve.Evaluate(time);
+            Scale = 1 - Rocket.Instance.ScaleCurve.Evaluate(time);
             scale.z = Scale;
             m_scaleable.localScale = scale;
 
-            BoostAmount = SingletonBehaviour<Rocket>.Instance.BoostCurve.Evaluate(time) * m_boost;
+            BoostAmount = Rocket.Instance.BoostCurve.Evaluate(time) * m_boost;
 
             time += Time.deltaTime / m_scaleTime;
 
@@ -196,7 +196,7 @@ public class Engine : MonoBehaviour
     {
         // From here ExplodeSequence handles the fall, so Update must not explode it a second time.
         m_exploded = true;
-        SingletonBehaviour<RocketEffects>.Instance.GenerateEngineExplosion(transform.position);
+        RocketEffects.Instance.GenerateEngineExplosion(transform.position);
 
         transform.parent = null;
 
@@ -213,7 +213,7 @@ public class Engine : MonoBehaviour
         StartCoroutine(ExplodeSequence());
 
         // Rotate engine towards Y forward
-        transform.rotation = Quaternion.LookRotation(SingletonBehaviour<Rocket>.Instance.transform.forward, Vector3.up);
+        transform.rotation = Quaternion.LookRotation(Rocket.Instance.transform.forward, Vector3.up);
     }
 
     IEnumerator ExplodeSequence()
@@ -233,7 +233,7 @@ public class Engine : MonoBehaviour
         {
             if (transform.position.y < -0.1f)
             {
-                SingletonBehaviour<RocketEffects>.Instance.GenerateGenericExplosion(transform.position);
+                RocketEffects.Instance.GenerateGenericExplosion(transform.position);
                 m_blownOutTrail.transform.parent = null;
                 Destroy(gameObject);
             }
@@ -266,7 +266,7 @@ public class Engine : MonoBehaviour
         float m = 2;
         float m2 = 2;
         R.velocity = new Vector3(UnityEngine.Random.Range(-m, m), 0, UnityEngine.Random.Range(-m, m));
-        R.velocity += SingletonBehaviour<Rocket>.Instance.RB.velocity;
+        R.velocity += Rocket.Instance.RB.velocity;
         R.angularVelocity = new Vector3(UnityEngine.Random.Range(-m2, m2), UnityEngine.Random.Range(-m2, m2), UnityEngine.Random.Range(-m2, m2));
 
         transform.SetParent(null);
@@ -310,7 +310,7 @@ public class Engine : MonoBehaviour
         // If fall
         if (!m_exploded && transform.position.y < -0.1f)
         {
-            SingletonBehaviour<RocketEffects>.Instance.GenerateGenericExplosion(transform.position);
+            RocketEffects.Instance.GenerateGenericExplosion(transform.position);
 
             // Remove piece
             Destroy(gameObject);

@@ -86,8 +86,8 @@ public class EngineTop : MonoBehaviour
         transform.parent = null;
         m_blownOutTrail.SetActive(true);
         StartCoroutine(ExplodeSequence());
-        SingletonBehaviour<RocketEffects>.Instance.GenerateEngineExplosion(transform.position);
-        transform.rotation = Quaternion.LookRotation(SingletonBehaviour<Rocket>.Instance.transform.forward, Vector3.up);
+        RocketEffects.Instance.GenerateEngineExplosion(transform.position);
+        transform.rotation = Quaternion.LookRotation(Rocket.Instance.transform.forward, Vector3.up);
     }
 
     private IEnumerator ExplodeSequence()
@@ -110,7 +110,7 @@ public class EngineTop : MonoBehaviour
             // the Destroy.
             if(transform.position.y < -0.1f)
             {
-                SingletonBehaviour<RocketEffects>.Instance.GenerateGenericExplosion(transform.position);
+                RocketEffects.Instance.GenerateGenericExplosion(transform.position);
                 m_blownOutTrail.transform.parent = null;
                 Destroy(gameObject);
             }

@@ -37,7 +37,7 @@ public class ExtraPlanet : MonoBehaviour
     {
         Vector3 pos = transform.position;
         // Example: score 1000, multiplier 2, height multiplier 0.5 gives y = 1000.
-        pos.y = SingletonBehaviour<GameManager>.Instance.Score * GameManager.CurrentPlanet.ScoreMultiplier * m_heightMultiplier;
+        pos.y = GameManager.Instance.Score * GameManager.CurrentPlanet.ScoreMultiplier * m_heightMultiplier;
         pos.y = Mathf.Clamp(pos.y, m_startHeight, Mathf.Infinity);
 
         transform.position = pos;

@@ -67,7 +67,7 @@ public class GameManager : SingletonBehaviour<GameManager>
     // Initialize level
     private void Start()
     {
-        SingletonBehaviour<IngameUIManager>.Instance.ButtonPlanets.SetPlanet(CurrentPlanet.Origin, ButtonPlanets.Type.ChangePlanetButton);
+        IngameUIManager.Instance.ButtonPlanets.SetPlanet(CurrentPlanet.Origin, ButtonPlanets.Type.ChangePlanetButton);
 
         if (m_planetHasChanged)
         {
@@ -99,13 +99,13 @@ public class GameManager : SingletonBehaviour<GameManager>
     private void Update()
     {
         // Score is three times the rocket height, never decreasing; at y = 100 it is 300.
-        m_previousScore = Mathf.Max(m_previousScore, (int)(SingletonBehaviour<Rocket>.Instance.transform.position.y * 3));
+        m_previousScore = Mathf.Max(m_previousScore, (int)(Rocket.Instance.transform.position.y * 3));
 
         if (!m_peakAchieved)
         {
             // The peak counts as reached on the first frame the rocket is below its best height so
             // far.
-            if(m_previousScore > SingletonBehaviour<Rocket>.Instance.transform.position.y * 3)
+            if(m_previousScore > Rocket.Instance.transform.position.y * 3)
             {
                 m_peakAchieved = true;
 
@@ -113,34 +113,34 @@ public class GameManager : SingletonBehaviour<GameManager>
                 // value.
                 SaveData.SaveBestScore(Score);
 
-                SingletonBehaviour<IngameUIManager>.Instance.OnPeakAchieved();
-                SingletonBehaviour<AchievementManager>.Instance.OnPeakAchieved();
+                IngameUIManager.Instance.OnPeakAchieved();
+                AchievementManager.Instance.OnPeakAchieved();
 
                 if (IsPlanetReached())
                 {
-                    SingletonBehaviour<Rocket>.Instance.MoveToMars();
-                    SingletonBehaviour<AudioManager>.Instance.PlayMarsMusic();
+                    Rocket.Instance.MoveToMars();
+                    AudioManager.Instance.PlayMarsMusic();
                 }
 
-                SingletonBehaviour<IngameUIManager>.Instance.GameOverPage.SetTopic(Constants.GetSuccessText());
+                IngameUIManager.Instance.GameOverPage.SetTopic(Constants.GetSuccessText());
 
                 // Compares the best score with the score scaled by the planet multiplier.
                 bool hasNoRecord = SaveData.GetBestScore() > Score * CurrentPlanet.ScoreMultiplier;
 
                 if (hasNoRecord)
                 {
-                    SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.normalScore);
+                    AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.normalScore);
                 }
                 else
                 {
                     EndReason = EndSituation.NewRecord;
-                    string text = SingletonBehaviour<Rocket>.Instance.CurrentItem.NewHighscoreText;
-                    SingletonBehaviour<IngameUIManager>.Instance.GameOverPage.SetTopic(text);
-                    SingletonBehaviour<AudioManager>.Instance.PlaySFX(SingletonBehaviour<AudioManager>.Instance.Clips.newHighscore);
+                    string text = Rocket.Instance.CurrentItem.NewHighscoreText;
+                    IngameUIManager.Instance.GameOverPage.SetTopic(text);
+                    AudioManager.Instance.PlaySFX(AudioManager.Instance.Clips.newHighscore);
 
                 }
 
-                SingletonBehaviour<AudioManager>.Instance.StopBeepLoop();
+                AudioManager.Instance.StopBeepLoop();
                 // Runs once, since m_peakAchieved stays true for the rest of the scene.
                 GameOver(true);
             }
@@ -166,14 +166,14 @@ public class GameManager : SingletonBehaviour<GameManager>
 
         UserInput.SetInput(false);
 
-        SingletonBehaviour<SharePlatform>.Instance.TakeScreenshot(0.5f);
+        SharePlatform.Instance.TakeScreenshot(0.5f);
 
         if (!success)
         {
             EndReason = EndSituation.Explosion;
             SaveData.SaveBestScore(Score);
-            string text = SingletonBehaviour<Rocket>.Instance.CurrentItem.ExplodeText;
-            SingletonBehaviour<IngameUIManager>.Instance.GameOverPage.SetTopic(text);
+            string text = Rocket.Instance.CurrentItem.ExplodeText;
+            IngameUIManager.Instance.GameOverPage.SetTopic(text);
         }
 
         if (OnGameOver != null) { OnGameOver(); }

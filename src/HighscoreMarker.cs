@@ -36,8 +36,8 @@ public class HighscoreMarker : SingletonBehaviour<HighscoreMarker>
         StartCoroutine(Move());
 
         // Trail width grows with score, at least 5; a score of 1000 gives 15.
-        m_trail.startWidth = Mathf.Clamp(SingletonBehaviour<GameManager>.Instance.Score * 0.015f, 5, Mathf.Infinity);
-        m_trail.endWidth = Mathf.Clamp(SingletonBehaviour<GameManager>.Instance.Score * 0.015f, 5, Mathf.Infinity);
+        m_trail.startWidth = Mathf.Clamp(GameManager.Instance.Score * 0.015f, 5, Mathf.Infinity);
+        m_trail.endWidth = Mathf.Clamp(GameManager.Instance.Score * 0.015f, 5, Mathf.Infinity);
     }
 
     private IEnumerator Move()

@@ -101,7 +101,7 @@ public class IngamePlanet : SingletonBehaviour<IngamePlanet>
         {
             // Bubbles start only after landing on this planet and only when someone is within
             // range.
-            if (PeopleOnPlanet.Count <= 0 || SingletonBehaviour<GameManager>.Instance.EndReason != GameManager.EndSituation.LandedOnPlanet)
+            if (PeopleOnPlanet.Count <= 0 || GameManager.Instance.EndReason != GameManager.EndSituation.LandedOnPlanet)
             {
                 yield return new WaitForSeconds(0.1f);
                 continue;
@@ -129,11 +129,11 @@ public class IngamePlanet : SingletonBehaviour<IngamePlanet>
 
     public void Place()
     {
-        int height = SingletonBehaviour<GameManager>.Instance.Score;
+        int height = GameManager.Instance.Score;
         bool accessibleMars = GameManager.IsPlanetEnabled(Planet.Type.Mars);
         Vector3 pos = Vector3.zero;
 
-        if (SingletonBehaviour<GameManager>.Instance.IsPlanetReachedMinus())
+        if (GameManager.Instance.IsPlanetReachedMinus())
         {
             if (accessibleMars)
             {

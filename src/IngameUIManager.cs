@@ -261,7 +261,7 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
     /// </summary>
     public void ShareScreenshot()
     {
-        if (SingletonBehaviour<GameManager>.Instance.EndReason == GameManager.EndSituation.LandedOnPlanet)
+        if (GameManager.Instance.EndReason == GameManager.EndSituation.LandedOnPlanet)
         {
             //check ob die Coroutine schon läuft, verhindert doppeltes Drücken
             if(m_marsScreenshotRoutine != null){
@@ -272,17 +272,17 @@ public class IngameUIManager : SingletonBehaviour<IngameUIManager>
         }
         else
         {
-            SingletonBehaviour<SharePlatform>.Instance.Share();
+            SharePlatform.Instance.Share();
         }
     }
 
     IEnumerator MarsScreenshotSequence()
     {
-        SingletonBehaviour<SharePlatform>.Instance.TakeScreenshot(0.1f);
+        SharePlatform.Instance.TakeScreenshot(0.1f);
         // Waits longer than the 0.1 s capture delay so the screenshot exists before sharing.
         yield return new WaitForSeconds(0.2f);
 
-        SingletonBehaviour<SharePlatform>.Instance.Share();
+        SharePlatform.Instance.Share();
 
         m_marsScreenshotRoutine = null;
     }

@@ -43,7 +43,7 @@ public class MainPage : UIPage
 
         // The add-piece button only makes sense while the rocket still has free engine slots in
         // EngineSetup.
-        if (SaveData.GetEngineCount() < SingletonBehaviour<Rocket>.Instance.EngineSetup.Length)
+        if (SaveData.GetEngineCount() < Rocket.Instance.EngineSetup.Length)
         {
             m_nextPiecePriceText.text = ResourceManager.GetNextPiecePrice().ToString();
             // Passing 0 as the change reuses the coin-change handler to set the price container
@@ -103,7 +103,7 @@ public class MainPage : UIPage
 
         // The price container replaces the add button only when coins are short and a slot is
         // still free; with all slots filled the button stays active.
-        if (!ResourceManager.HasEnoughCoins(ResourceManager.GetNextPiecePrice()) && SaveData.GetEngineCount() < SingletonBehaviour<Rocket>.Instance.EngineSetup.Length)
+        if (!ResourceManager.HasEnoughCoins(ResourceManager.GetNextPiecePrice()) && SaveData.GetEngineCount() < Rocket.Instance.EngineSetup.Length)
         {
             m_nextPiecePriceContainer.SetActive(true);
             m_addPieceButton.SetActive(false);
@@ -198,7 +198,7 @@ public class MainPage : UIPage
 		// AddStyle.JustAnimate.
 		int people = ResourceManager.CurrentPeopleInRocket;
 
-		if (SingletonBehaviour<GameManager>.Instance.IsPlanetReached())
+		if (GameManager.Instance.IsPlanetReached())
 		{
 			if (GameManager.CurrentPlanet.Origin == Planet.Type.Earth)
 				ResourceManager.AddPeopleOnMars(people, ResourceManager.AddStyle.SaveNoAnimation);
@@ -228,7 +228,7 @@ public class MainPage : UIPage
         int people = ResourceManager.CurrentPeopleInRocket;
 
         // save people first
-        if (success && SingletonBehaviour<GameManager>.Instance.IsPlanetReached())
+        if (success && GameManager.Instance.IsPlanetReached())
         {
             if (GameManager.CurrentPlanet.Origin == Planet.Type.Earth)
                 ResourceManager.AddPeopleOnMars(people, ResourceManager.AddStyle.JustAnimate);

@@ -61,7 +61,7 @@ public class Parachute : MonoBehaviour
         StartCoroutine(RotateSequence());
 
         // Instantiate the model at the position of the engine + a slight offset
-        m_capsule = Instantiate(SingletonBehaviour<Rocket>.Instance.EngineTop.m_topModel.gameObject, Vector3.zero, Quaternion.identity);
+        m_capsule = Instantiate(Rocket.Instance.EngineTop.m_topModel.gameObject, Vector3.zero, Quaternion.identity);
         m_capsule.transform.parent = m_enginePos;
         m_capsule.transform.localEulerAngles = new Vector3(-90, 0 ,0);
         m_capsule.transform.localPosition = Vector3.zero;
@@ -102,12 +102,12 @@ public class Parachute : MonoBehaviour
         // Shadow stays on the ground just under the parachute until landing.
         m_shadow.transform.position = new Vector3(transform.position.x, 0.03f, transform.position.z);
         // Near the target planet the landing is treated as reaching the planet.
-        if (SingletonBehaviour<Rocket>.Instance.HasReachedMarsParachutePosition)
+        if (Rocket.Instance.HasReachedMarsParachutePosition)
         {
-            float distance = (transform.position - SingletonBehaviour<IngamePlanet>.Instance.transform.position).magnitude;
+            float distance = (transform.position - IngamePlanet.Instance.transform.position).magnitude;
             if (distance < m_distanceToPlanetForLanding)
             {
-                SingletonBehaviour<GameManager>.Instance.SetEndReason(GameManager.EndSituation.LandedOnPlanet);
+                GameManager.Instance.SetEndReason(GameManager.EndSituation.LandedOnPlanet);
                 Land();
                 return;
             }
@@ -115,7 +115,7 @@ public class Parachute : MonoBehaviour
         // Set before Land, which reads it to choose the buttons.
         if (transform.position.y < 3)
         {
-            SingletonBehaviour<IngamePlanet>.Instance.LandedOnEarth = true;
+            IngamePlanet.Instance.LandedOnEarth = true;
             Land();
         }
     }
@@ -137,11 +137,11 @@ public class Parachute : MonoBehaviour
         col.center = new Vector3(0, 0, 0.29f);
         col.size = new Vector3(0.6f, 0.6f, 1f);
          
-        SingletonBehaviour<AchievementManager>.Instance.OnParachuteLand();
+        AchievementManager.Instance.OnParachuteLand();
 
         // Planet buttons are shown only when the landing was not on Earth.
-        if (!SingletonBehaviour<IngamePlanet>.Instance.LandedOnEarth)
-            SingletonBehaviour<IngameUIManager>.Instance.ShowButtonsOnPlanetAfterLanding();
+        if (!IngamePlanet.Instance.LandedOnEarth)
+            IngameUIManager.Instance.ShowButtonsOnPlanetAfterLanding();
 
         if (m_landParticle != null)
             m_landParticle.Stop();
@@ -159,7 +159,7 @@ public class Parachute : MonoBehaviour
         yield return new WaitForSeconds(2);
 
         // slide out the UI elements include message everything
-        SingletonBehaviour<IngameUIManager>.Instance.MainPage.DoUnload();
+        IngameUIManager.Instance.MainPage.DoUnload();
         yield return new WaitForSeconds(1f);
         m_spawner.StartSpawn();
     }

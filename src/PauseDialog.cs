@@ -35,7 +35,7 @@ public class PauseDialog : MonoBehaviour
             Time.timeScale = 0.0f;
 
             // back button
-            SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = Unpause;
+            IngameUIManager.Instance.BackButtonAction = Unpause;
         }
     }
 
@@ -48,7 +48,7 @@ public class PauseDialog : MonoBehaviour
         Time.timeScale = 1.0f;
 
         // back button
-        SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = Pause;
+        IngameUIManager.Instance.BackButtonAction = Pause;
     }
 
     /// <summary>

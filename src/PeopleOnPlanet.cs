@@ -41,7 +41,7 @@ public class PeopleOnPlanet : MonoBehaviour
 
         transform.position += m_direction * m_speed * Time.deltaTime;
 
-        SingletonBehaviour<IngamePlanet>.Instance.IsWithinSpeechArea(this);
+        IngamePlanet.Instance.IsWithinSpeechArea(this);
     }
 
     public void MakeSpeechBubble()
@@ -55,6 +55,6 @@ public class PeopleOnPlanet : MonoBehaviour
         yield return new WaitForSeconds(m_speechTime);
         m_speechBubble.SetActive(false);
 
-        SingletonBehaviour<IngamePlanet>.Instance.SetSpeechBubbleActive(false);
+        IngamePlanet.Instance.SetSpeechBubbleActive(false);
     }
 }

@@ -16,7 +16,7 @@ public class PeopleSpawner : MonoBehaviour
 
     IEnumerator SpawnSequence()
     {
-        IngamePlanet planet = SingletonBehaviour<IngamePlanet>.Instance;
+        IngamePlanet planet = IngamePlanet.Instance;
         int count = Mathf.Min(ResourceManager.CurrentPeopleInRocket, m_maxPeople);
 
         for (int i = 0; i < count; i++)

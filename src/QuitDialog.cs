@@ -6,7 +6,7 @@ public class QuitDialog : UIPage
     {
         base.Open();
         // While this dialog is open the back button quits the app instead of its earlier action.
-        SingletonBehaviour<IngameUIManager>.Instance.BackButtonAction = Exit;
+        IngameUIManager.Instance.BackButtonAction = Exit;
     }
     
     // button

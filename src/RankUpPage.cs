@@ -29,7 +29,7 @@ public class RankUpPage : UIPage
         m_description.text = "THE PEOPLE ON " + nextPlanet.Origin.ToString() + " NOW MAKE";
 
         // sfx audio
-        SingletonBehaviour<AudioManager>.Instance.PlaySFX(m_rankUpAudio);
+        AudioManager.Instance.PlaySFX(m_rankUpAudio);
 	}
 
 	public override void Close()

@@ -9,6 +9,6 @@ public class ScoreDisplay : MonoBehaviour
     {
 		// The raw score is scaled by the planet multiplier only for display; nothing stored
 		// changes.
-		m_text.text = (SingletonBehaviour<GameManager>.Instance.Score * GameManager.CurrentPlanet.ScoreMultiplier).ToString();
+		m_text.text = (GameManager.Instance.Score * GameManager.CurrentPlanet.ScoreMultiplier).ToString();
     }
 }

@@ -135,15 +135,15 @@ public class SharePlatform : SingletonBehaviour<SharePlatform>
     {
         string text = string.Empty;
 
-        if (SingletonBehaviour<GameManager>.Instance.EndReason == GameManager.EndSituation.NoRecord)
+        if (GameManager.Instance.EndReason == GameManager.EndSituation.NoRecord)
         {
             text = RandomNoRecordText();
         }
-        else if (SingletonBehaviour<GameManager>.Instance.EndReason == GameManager.EndSituation.NewRecord)
+        else if (GameManager.Instance.EndReason == GameManager.EndSituation.NewRecord)
         {
             text = RandomNewRecordText();
         }
-        else if (SingletonBehaviour<GameManager>.Instance.EndReason == GameManager.EndSituation.LandedOnPlanet)
+        else if (GameManager.Instance.EndReason == GameManager.EndSituation.LandedOnPlanet)
         {
 			// A landing from any origin other than Earth or Mars leaves the text empty apart from
 			// the hashtag.

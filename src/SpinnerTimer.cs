@@ -31,7 +31,7 @@ public class SpinnerTimer : MonoBehaviour
     /// </summary>
     public static void InitializeTime()
     {
-        float secondsPassed = SingletonBehaviour<TimeManager>.Instance.SecondsSinceSuspend;
+        float secondsPassed = TimeManager.Instance.SecondsSinceSuspend;
         float timeAtPause = PlayerPrefs.GetFloat(m_keyID, 3600 * 4);
 
         TimeLeftForSpinInSeconds = timeAtPause - secondsPassed;
