@@ -138,13 +138,13 @@ public class CameraFollow : SingletonBehaviour<CameraFollow>
         if (!m_ended)
         {
             // Set rotation and zoom
-            m_lookAtTarget.x = Mathf.Clamp((GameManager.Instance.Score * 0.22f) / 3f, 0, 65);
-            m_lookAtTarget.y = (GameManager.Instance.Score / 3f * 0.8f) + 5;
+            m_lookAtTarget.x = Mathf.Clamp((GameManager.Instance.Score * 0.22f) / Constants.ScoreModifier, 0, 65);
+            m_lookAtTarget.y = (GameManager.Instance.Score / Constants.ScoreModifier * 0.8f) + 5;
             m_lookAtTarget.z = 7;
 
-            m_moveTarget.y = (GameManager.Instance.Score * 0.3f) / 3f;
+            m_moveTarget.y = (GameManager.Instance.Score * 0.3f) / Constants.ScoreModifier;
             m_moveTarget.y = Mathf.Clamp(m_moveTarget.y, 3, float.PositiveInfinity);
-            m_moveTarget.z = -(GameManager.Instance.Score * 3f / 3) - 20;
+            m_moveTarget.z = -(GameManager.Instance.Score * 3f / Constants.ScoreModifier) - 20;
             m_moveTarget.z = Mathf.Clamp(m_moveTarget.z, float.NegativeInfinity, 65);
 
             m_ended = true;

@@ -99,13 +99,13 @@ public class GameManager : SingletonBehaviour<GameManager>
     private void Update()
     {
         // Score is three times the rocket height, never decreasing; at y = 100 it is 300.
-        m_previousScore = Mathf.Max(m_previousScore, (int)(Rocket.Instance.transform.position.y * 3));
+        m_previousScore = Mathf.Max(m_previousScore, (int)(Rocket.Instance.transform.position.y * Constants.ScoreModifier));
 
         if (!m_peakAchieved)
         {
             // The peak counts as reached on the first frame the rocket is below its best height so
             // far.
-            if(m_previousScore > Rocket.Instance.transform.position.y * 3)
+            if(m_previousScore > Rocket.Instance.transform.position.y * Constants.ScoreModifier)
             {
                 m_peakAchieved = true;
 

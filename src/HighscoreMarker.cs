@@ -29,7 +29,7 @@ public class HighscoreMarker : SingletonBehaviour<HighscoreMarker>
         pos.x = -100;
         // Divides by 3 to turn the saved score back into world height, the reverse of the score
         // rule in GameManager.
-        pos.y = height / 3f;
+        pos.y = height / Constants.ScoreModifier;
 
         transform.position = pos;
 

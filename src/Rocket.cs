@@ -316,20 +316,20 @@ public class Rocket : SingletonBehaviour<Rocket>
 		else
 		{
 			float pauseTime = 0f;
-			if (Engine.Scale < 0.04f)
+			if (Engine.Scale < Constants.PerfectScale3)
 			{
 				RocketEffects.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect3);
-				pauseTime = 1f;
+				pauseTime = Constants.PerfectPauseTime3;
 			}
-			else if (Engine.Scale < 0.07f)
+			else if (Engine.Scale < Constants.PerfectScale2)
 			{
 				RocketEffects.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect2);
-				pauseTime = 0.75f;
+				pauseTime = Constants.PerfectPauseTime2;
 			}
-			else if (Engine.Scale < 0.1f)
+			else if (Engine.Scale < Constants.PerfectScale1)
 			{
 				RocketEffects.Instance.PlayPerfectParticle(RocketEffects.PerfectParticle.Perfect1);
-				pauseTime = 0.5f;
+				pauseTime = Constants.PerfectPauseTime1;
 			}
 
 			//destroy last engine
@@ -458,7 +458,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 		}
 
 		//movement
-		RB.AddForce(transform.forward.normalized * CurrentThrust * 0.01f, ForceMode.Force);
+		RB.AddForce(transform.forward.normalized * CurrentThrust * Constants.ForceModifier, ForceMode.Force);
 
 	}
 

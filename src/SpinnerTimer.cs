@@ -32,7 +32,7 @@ public class SpinnerTimer : MonoBehaviour
     public static void InitializeTime()
     {
         float secondsPassed = TimeManager.Instance.SecondsSinceSuspend;
-        float timeAtPause = PlayerPrefs.GetFloat(m_keyID, 3600 * 4);
+        float timeAtPause = PlayerPrefs.GetFloat(m_keyID, Constants.FreeSpinCooldownInSeconds);
 
         TimeLeftForSpinInSeconds = timeAtPause - secondsPassed;
     }
@@ -62,7 +62,7 @@ public class SpinnerTimer : MonoBehaviour
 
     private void OnUnpause(int secondsSinceSuspend)
     {
-        float timeAtPause = PlayerPrefs.GetFloat(m_keyID, 3600 * 4);
+        float timeAtPause = PlayerPrefs.GetFloat(m_keyID, Constants.FreeSpinCooldownInSeconds);
 
         TimeLeftForSpinInSeconds = timeAtPause - secondsSinceSuspend;
     }
@@ -84,8 +84,8 @@ public class SpinnerTimer : MonoBehaviour
 
     public void ResetTimer()
     {
-        TimeLeftForSpinInSeconds = 3600 * 4;
-        PlayerPrefs.SetFloat(m_keyID, 3600 * 4);
+        TimeLeftForSpinInSeconds = Constants.FreeSpinCooldownInSeconds;
+        PlayerPrefs.SetFloat(m_keyID, Constants.FreeSpinCooldownInSeconds);
     }
 
     public static void SetTimerToZero()
