@@ -14,12 +14,9 @@ class CheckInstalledApps {
     /// </summary>
     public static int FBAppInstalled(){
 
-        int ret = 0;
-        ret = isFBInstalled();
-
         // Yes, is installed -   1
         // Nope, not installed - 0
 
-        return ret;
+        return isFBInstalled();
     }
 }

@@ -24,7 +24,7 @@ public class CustomizationPage : UIPage
 
         for (int i = 0; i < RocketCustomization.Instance.Items.Length; i++)
         {
-            GameObject button = Instantiate(m_buttonPrefab.gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject button = Instantiate(m_buttonPrefab.gameObject, Vector3.zero, Quaternion.identity);
             button.transform.SetParent(m_buttonParent);
             // Reparenting can change the scale, so it is reset to one after SetParent.
             button.transform.localScale = Vector3.one;

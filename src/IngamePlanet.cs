@@ -161,8 +161,8 @@ public class IngamePlanet : SingletonBehaviour<IngamePlanet>
     private void InstantiatePerson()
     {
         // Determine location to spawn in people.
-        Vector3 PeopleAreaMin = new Vector3(m_peopleArea.bounds.min.x, m_peopleArea.bounds.min.y, m_peopleArea.bounds.min.z);
-        Vector3 PeopleAreaMax = new Vector3(m_peopleArea.bounds.max.x, m_peopleArea.bounds.max.y, m_peopleArea.bounds.max.z);
+        Vector3 PeopleAreaMin = m_peopleArea.bounds.min;
+        Vector3 PeopleAreaMax = m_peopleArea.bounds.max;
 
         Vector3 randPos = new Vector3(Random.Range(PeopleAreaMin.x, PeopleAreaMax.x),
            Random.Range(PeopleAreaMin.y, PeopleAreaMax.y),

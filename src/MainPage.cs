@@ -122,8 +122,6 @@ public class MainPage : UIPage
 
     private void InitializeRank()
     {
-		// peopleInMars is read but not used; the rank comes from Ranks.GetCurrentRank.
-		int peopleInMars = ResourceManager.CurrentPeopleInMars;
         Rank rank = Ranks.GetCurrentRank();
 
         m_rankName.text = rank.Title.ToUpper();

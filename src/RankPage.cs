@@ -12,20 +12,17 @@ public class RankPage : UIPage
 
 	private void Start()
 	{
-		int people = 0;
 		int rankIndex = 0;
 		Rank[] library = null;
 
 		// With an origin other than Earth or Mars, library stays null and the loop throws.
 		if(GameManager.CurrentPlanet.Origin == Planet.Type.Earth)
 		{
-			people = ResourceManager.CurrentPeopleInMars;
 			rankIndex = Ranks.GetCurrentRank().Index;
 			library = Ranks.LibraryMars;
 		}	
 		else if(GameManager.CurrentPlanet.Origin == Planet.Type.Mars)
 		{
-			people = ResourceManager.CurrentPeopleInEuropa;
 			rankIndex = Ranks.GetCurrentRank().Index;
 			library = Ranks.LibraryEuropa;
 		}

@@ -125,7 +125,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 			// Maps stack position to 1..0 on ScaleTimeCurve, e.g. with 5 engines the bottom gets
 			// 1, the third 0.5 and the uppermost 0. With a single engine this divides 0 by 0 and
 			// yields NaN.
-			E.m_scaleTime = ScaleTimeCurve.Evaluate(1f - (float)height/(float)(engineCount - 1));
+			E.m_scaleTime = ScaleTimeCurve.Evaluate(1f - (float)height/(engineCount - 1));
 
 			E.Initialize(i);
 
@@ -151,7 +151,7 @@ public class Rocket : SingletonBehaviour<Rocket>
 			Destroy(m_engineTop);
 		}
 
-		m_engineTop = (GameObject)Instantiate(EngineTopPrefab.gameObject, Vector3.zero, Quaternion.identity);
+		m_engineTop = Instantiate(EngineTopPrefab.gameObject, Vector3.zero, Quaternion.identity);
 		EngineTop = m_engineTop.GetComponent<EngineTop>();
 		m_engineTop.transform.parent = transform;
 

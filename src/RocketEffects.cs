@@ -84,7 +84,7 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 
 	public void InstantiateTutorialObj(Vector3 pos)
 	{
-		m_tutorialObject = (GameObject)Instantiate(m_tutorialPrefab.gameObject, pos, Quaternion.identity);
+		m_tutorialObject = Instantiate(m_tutorialPrefab.gameObject, pos, Quaternion.identity);
 		m_tutorialObject.transform.parent = Rocket.Instance.transform;
 	}
 
@@ -184,10 +184,6 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 
 	public void GenerateGenericExplosion(Vector3 pos)
 	{
-
-		// r is computed but explode uses pos unchanged.
-		Vector3 r = pos;
-		r.y = 0.05f;
 
 		var e = GetGenericExplosion();
 		e.gameObject.SetActive(true);
@@ -301,7 +297,7 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 		while(timer <= 1f)
 		{
 			var main = FlameEffectVariables.ParticleBasicFlame.main;
-			main.startSize = (ParticleSystem.MinMaxCurve)(Mathf.Lerp(0.1f, 0.9f, timer));
+			main.startSize = Mathf.Lerp(0.1f, 0.9f, timer);
 			timer += Time.deltaTime / time;
 			yield return null;
 		}
@@ -315,7 +311,7 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 		}
 
 		var main = FlameEffectVariables.ParticleBasicFlame.main;
-		main.startSize = (ParticleSystem.MinMaxCurve)(scale);
+		main.startSize = scale;
 	}
 
 	public void HideBasicFlame()
