@@ -59,13 +59,13 @@ public class Engine : MonoBehaviour
         scale.x *= 1.015f;
         scale.y *= 1.015f;
 
-        float m = 1f;
+        float lengthMultiplier = 1f;
         if (engineIndex >= 10)
         {
-            m = 2f;
+            lengthMultiplier = 2f;
         }
         scale.z *= 0.1f;
-        scale.z *= m;
+        scale.z *= lengthMultiplier;
 
         m_perfectObj.transform.localScale = scale;
 
@@ -263,11 +263,11 @@ public class Engine : MonoBehaviour
         R.mass = 1;
         R.interpolation = RigidbodyInterpolation.Interpolate;
 
-        float m = 2;
-        float m2 = 2;
-        R.velocity = new Vector3(UnityEngine.Random.Range(-m, m), 0, UnityEngine.Random.Range(-m, m));
+        float maxVelocity = 2;
+        float maxAngularVelocity = 2;
+        R.velocity = new Vector3(UnityEngine.Random.Range(-maxVelocity, maxVelocity), 0, UnityEngine.Random.Range(-maxVelocity, maxVelocity));
         R.velocity += Rocket.Instance.RB.velocity;
-        R.angularVelocity = new Vector3(UnityEngine.Random.Range(-m2, m2), UnityEngine.Random.Range(-m2, m2), UnityEngine.Random.Range(-m2, m2));
+        R.angularVelocity = new Vector3(UnityEngine.Random.Range(-maxAngularVelocity, maxAngularVelocity), UnityEngine.Random.Range(-maxAngularVelocity, maxAngularVelocity), UnityEngine.Random.Range(-maxAngularVelocity, maxAngularVelocity));
 
         transform.SetParent(null);
     }

@@ -27,7 +27,7 @@ public class IAPManager : SingletonBehaviour<IAPManager>,
 
     public static Action OnRestoredPurchases;
     public static Action OnRestoredFailed;
-    static Action<bool> acx;
+    static Action<bool> m_RestoreCallback;
 
     void Start()
     {
@@ -174,9 +174,9 @@ public class IAPManager : SingletonBehaviour<IAPManager>,
 
         IAppleExtensions apple = m_StoreExtensionProvider.GetExtension<IAppleExtensions>();
 
-        if (acx == null)
+        if (m_RestoreCallback == null)
         {
-            acx = result =>
+            m_RestoreCallback = result =>
             {
                 if (result)
                 {
@@ -199,7 +199,7 @@ public class IAPManager : SingletonBehaviour<IAPManager>,
             };
         }
 
-        apple.RestoreTransactions(acx);
+        apple.RestoreTransactions(m_RestoreCallback);
     }
 
     public void BuyPremium()

@@ -174,11 +174,11 @@ public class RocketEffects : SingletonBehaviour<RocketEffects>
 		int clipToPlay = UnityEngine.Random.Range(0, m_peopleDeadClips.Length);
 		AudioManager.Instance.PlaySFX(m_peopleDeadClips[clipToPlay], 1f, 1f, true);
 
-		var m = m_peopleParticles.emission;
+		var emission = m_peopleParticles.emission;
 		var bursts = new ParticleSystem.Burst[1];
 		bursts[0].minCount = (short)people;
 		bursts[0].maxCount = (short)people;
-		m.SetBursts(bursts);
+		emission.SetBursts(bursts);
 		m_peopleParticles.Play();
 	}
 
